@@ -23,13 +23,11 @@ namespace LorsaRio
             get => _Mode;
             set
             {
-                // Saving and sending happen even when the value did not change, so choosing the
-                // same mode again still transmits.
+                // Saving happens even when the value did not change; OnModeCommand sends, so
+                // choosing the same mode again still transmits.
                 SetProperty(ref _Mode, value);
                 Application.Current.Properties["AcMode"] = _Mode;
                 _ = Application.Current.SavePropertiesAsync();
-                // Mode sends here and again in OnModeCommand, so a mode change transmits twice.
-                IRCurrentState();
             }
         }
         public string ModeName(int mode)

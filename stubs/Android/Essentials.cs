@@ -15,17 +15,17 @@ namespace Xamarin.Essentials
 
     public static class Preferences
     {
-        private static string File => Android.App.Application.DataFile("Preferences.txt");
+        private static string StoreFile => Android.App.Application.DataFile("Preferences.txt");
 
         public static bool Get(string key, bool defaultValue)
         {
-            string line = System.IO.File.Exists(File) ? System.IO.File.ReadLines(File).LastOrDefault(l => l.StartsWith(key + "=")) : null;
+            string line = File.Exists(StoreFile) ? File.ReadLines(StoreFile).LastOrDefault(l => l.StartsWith(key + "=")) : null;
             return line == null ? defaultValue : bool.Parse(line.Substring(key.Length + 1));
         }
 
         public static void Set(string key, bool value)
         {
-            System.IO.File.AppendAllText(File, $"{key}={value}\n");
+            File.AppendAllText(StoreFile, $"{key}={value}\n");
         }
     }
 

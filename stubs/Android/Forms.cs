@@ -85,15 +85,15 @@ namespace Xamarin.Forms
     internal class Deserializer : IDeserializer
     {
         private static readonly DataContractSerializer serializer = new DataContractSerializer(typeof(Dictionary<string, object>));
-        private static string File => Android.App.Application.DataFile("PropertyStore.forms");
+        private static string StoreFile => Android.App.Application.DataFile("PropertyStore.forms");
 
         public Task<IDictionary<string, object>> DeserializePropertiesAsync()
         {
-            if (!System.IO.File.Exists(File))
+            if (!File.Exists(StoreFile))
             {
                 return Task.FromResult<IDictionary<string, object>>(null);
             }
-            using (FileStream stream = System.IO.File.OpenRead(File))
+            using (FileStream stream = File.OpenRead(StoreFile))
             {
                 return Task.FromResult((IDictionary<string, object>)serializer.ReadObject(stream));
             }
@@ -101,7 +101,7 @@ namespace Xamarin.Forms
 
         public Task SerializePropertiesAsync(IDictionary<string, object> properties)
         {
-            using (FileStream stream = System.IO.File.Create(File))
+            using (FileStream stream = File.Create(StoreFile))
             {
                 serializer.WriteObject(stream, new Dictionary<string, object>(properties));
             }

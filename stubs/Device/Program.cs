@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 
 namespace Phone
 {

@@ -25,6 +25,8 @@ namespace LorsaRio.Tests
             Launch();
         }
 
+        public int Vibrations => Output.ToString().Split("vibrate 50 ms").Length - 1;
+
         public void Launch() => Android.App.Activity.Launch(typeof(MainActivity).Assembly);
 
         public static Page Page => Application.Current.MainPage;

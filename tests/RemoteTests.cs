@@ -28,7 +28,7 @@ namespace LorsaRio.Tests
 
             Assert.Equal(new Frame(false, 2, 1, 24, 0), Remote.Decode(Remote.Emitter.Sent.Single().Pattern));
             Assert.Equal((0.4, 1.0), (Remote.Opacity("mode_cool"), Remote.Opacity("mode_heat")));
-            Assert.Equal(1, remote.Output.ToString().Split("vibrate 50 ms").Length - 1);
+            Assert.Equal(1, remote.Vibrations);
         }
 
         [Fact]
@@ -118,7 +118,7 @@ namespace LorsaRio.Tests
             Remote.Tap("C");
 
             Assert.Equal(6, Remote.Emitter.Sent.Count);
-            Assert.Equal(6, remote.Output.ToString().Split("vibrate 50 ms").Length - 1);
+            Assert.Equal(6, remote.Vibrations);
             Assert.Equal(new Frame(true, 2, 3, 26, 1), Remote.LastFrame);
             remote.Launch();
             Assert.Equal((1.0, 1.0, 1.0), (Remote.Opacity("mode_heat"), Remote.Opacity("fan3l"), Remote.Opacity("swing_on")));

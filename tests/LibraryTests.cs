@@ -95,7 +95,10 @@ namespace LorsaRio.Tests
 
                 Thread.CurrentThread.CurrentUICulture = CultureInfo.InvariantCulture;
                 Assert.Equal("Heat", TranslateExtension.GetTranslation("Heat"));
-                TranslateExtension.LangString = "en_US";
+                TranslateExtension.SetCultureInfoFromOnCreate(new CultureInfo("en-US"), "en_US");
+                Assert.Equal("Cool", TranslateExtension.GetTranslation("Cool"));
+                Assert.Equal("Cool", new TranslateExtension { Text = "Cool" }.ProvideValue(null));
+                TranslateExtension.SetCultureInfoFromOnCreate(new CultureInfo("he-IL"), "he_IL");
                 Assert.Equal("קירור", TranslateExtension.GetTranslation("Cool"));
                 Assert.Equal("קירור", new TranslateExtension { Text = "Cool" }.ProvideValue(null));
             }

@@ -63,12 +63,11 @@ namespace Multilingual
 
             CultureInfo cultureInfo;
 
-            // The fixed culture is used only when the UI culture is the invariant one (empty name)
-            // and a language string was stored. Here CultureInfo.GetCultureInfo resolves to the
-            // type's static method even though a field has the same name.
+            // The stored culture is used only when the UI culture is the invariant one (empty name)
+            // and a language string was stored.
             if (string.IsNullOrEmpty(Thread.CurrentThread.CurrentUICulture.Name) && LangString != null && LangString != "")
             {
-                cultureInfo = CultureInfo.GetCultureInfo(1037); // iw - Hebrew.
+                cultureInfo = CultureInfo;
             }
             else
             {
@@ -99,7 +98,7 @@ namespace Multilingual
             // same text.
             if (string.IsNullOrEmpty(Thread.CurrentThread.CurrentUICulture.Name) && LangString != null && LangString != "")
             {
-                cultureInfo = CultureInfo.GetCultureInfo(1037); // iw - Hebrew.
+                cultureInfo = CultureInfo;
             }
             else
             {

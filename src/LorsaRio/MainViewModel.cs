@@ -122,29 +122,28 @@ namespace LorsaRio
             ToggleFahrenheitCelsiusCommand = new Command(para => IsFahrenheit = !_IsFahrenheit);
         }
 
-        public System.Windows.Input.ICommand _OnOffCommand;
-        public System.Windows.Input.ICommand OnOffCommand { get { return _OnOffCommand; } }
+        public ICommand _OnOffCommand;
+        public ICommand OnOffCommand { get { return _OnOffCommand; } }
         public async void OnOnOffCommand(object parameter)
         {
             IRCurrentState(true);
         }
-        public System.Windows.Input.ICommand _SwingCommand;
-        public System.Windows.Input.ICommand SwingCommand { get { return _SwingCommand; } }
+        public ICommand _SwingCommand;
+        public ICommand SwingCommand { get { return _SwingCommand; } }
         public async void OnSwingCommand(object parameter)
         {
-            int tempSwing = int.Parse(parameter.ToString());
-            int currentSwingValue = _Swing;
+            int newSwingValue = int.Parse(parameter.ToString());
 
 
 
             // Pressing swing while it is on turns it off, whatever the parameter.
-            if (currentSwingValue == 1)
+            if (_Swing == 1)
             {
                 Swing = 0;
             }
             else
             {
-                Swing = tempSwing;
+                Swing = newSwingValue;
             }
 
             IRCurrentState();
@@ -156,8 +155,8 @@ namespace LorsaRio
                 Swing = 0;
             }
         }
-        public System.Windows.Input.ICommand _TempCommand;
-        public System.Windows.Input.ICommand TempCommand { get { return _TempCommand; } }
+        public ICommand _TempCommand;
+        public ICommand TempCommand { get { return _TempCommand; } }
         public async void OnTempCommand(object parameter)
         {
             // The parameter is a step such as +1 or -1; out-of-range results leave Temp unchanged
@@ -171,9 +170,9 @@ namespace LorsaRio
             IRCurrentState();
 
         }
-        public System.Windows.Input.ICommand _FanCommand;
+        public ICommand _FanCommand;
 
-        public System.Windows.Input.ICommand FanCommand { get { return _FanCommand; } }
+        public ICommand FanCommand { get { return _FanCommand; } }
         public async void OnFanCommand(object parameter)
         {
 
@@ -181,9 +180,9 @@ namespace LorsaRio
 
             IRCurrentState();
         }
-        public System.Windows.Input.ICommand _ModeCommand;
+        public ICommand _ModeCommand;
 
-        public System.Windows.Input.ICommand ModeCommand { get { return _ModeCommand; } }
+        public ICommand ModeCommand { get { return _ModeCommand; } }
         public async void OnModeCommand(object parameter)
         {
 
@@ -282,32 +281,32 @@ namespace LorsaRio
         private void convertStateToBitStrings(ref airCon newAcPointer)
         {
             ulong mask = 0x1;
-            ulong tempInt = newAcPointer.fullState;
+            ulong remainingBits = newAcPointer.fullState;
 
             // Fills from the end, so bitStrings[0] is the highest of the 34 bits and is sent
             // first.
             for (int i = (int)DATA_BITS_LENGTH - 1; i >= 0; i--)
             {
-                ulong temp = tempInt & mask;
-                newAcPointer.bitStrings[i] = temp.ToString();
-                tempInt = tempInt >> 1;
+                ulong bit = remainingBits & mask;
+                newAcPointer.bitStrings[i] = bit.ToString();
+                remainingBits = remainingBits >> 1;
             }
         }
 
         private void convertBitStringsToManchesterString(ref airCon newAcPointer)
         { //Needed to transmit bits over IR (https://en.wikipedia.org/wiki/Manchester_code)
-            for (int tempInt = 0; tempInt < (int)DATA_BITS_LENGTH; tempInt++)
+            for (int bitIndex = 0; bitIndex < (int)DATA_BITS_LENGTH; bitIndex++)
             {
                 // Each bit becomes two half-bits: 0 as "01" and 1 as "10".
-                if (newAcPointer.bitStrings[tempInt] == "0")
+                if (newAcPointer.bitStrings[bitIndex] == "0")
                 {
-                    newAcPointer.manchesterString[tempInt * 2] = '0';
-                    newAcPointer.manchesterString[tempInt * 2 + 1] = '1';
+                    newAcPointer.manchesterString[bitIndex * 2] = '0';
+                    newAcPointer.manchesterString[bitIndex * 2 + 1] = '1';
                 }
                 else
                 {
-                    newAcPointer.manchesterString[tempInt * 2] = '1';
-                    newAcPointer.manchesterString[tempInt * 2 + 1] = '0';
+                    newAcPointer.manchesterString[bitIndex * 2] = '1';
+                    newAcPointer.manchesterString[bitIndex * 2 + 1] = '0';
                 }
             }
         }
@@ -343,7 +342,7 @@ namespace LorsaRio
 
             // Each pass writes one run of zeros and one of ones; a run of two equal half-bits
             // becomes 2000.
-            for (j = startIndex; j < 68; j++)
+            for (j = startIndex; j < DATA_BITS_LENGTH * 2; j++)
             {
                 while (newAcPointer.manchesterString[j] == '0')
                 {
@@ -360,7 +359,7 @@ namespace LorsaRio
                     i = i + 1;
                     j = j + 1;
 
-                    if (j == 68)
+                    if (j == DATA_BITS_LENGTH * 2)
                         break;
                 }
 

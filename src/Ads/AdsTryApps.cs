@@ -49,20 +49,17 @@ namespace Ads
         {
             // Specific ads set FullAdText and leave Name null, unlike list entries, which set Name
             // and leave FullAdText null.
-            Ad ad = new Ad { FullAdText = "Train your creativity", ImageName = "TryCreativeScribble_C.png", Url = "com.g.CreativeScribble" };
-            return ad;
+            return new Ad { FullAdText = "Train your creativity", ImageName = "TryCreativeScribble_C.png", Url = "com.g.CreativeScribble" };
         }
 
         public static Ad GetSpecAd_S()
         {
-            Ad ad = new Ad { FullAdText = "Try Sound-Light app", ImageName = "TrySoundLight_S.png", Url = "com.g.soundlight" };
-            return ad;
+            return new Ad { FullAdText = "Try Sound-Light app", ImageName = "TrySoundLight_S.png", Url = "com.g.soundlight" };
         }
 
         public static Ad GetSpecAd_L()
         {
-            Ad ad = new Ad { FullAdText = "Try Location-Note app", ImageName = "TryLocationNote_L.png", Url = "com.g.LocationNote" };
-            return ad;
+            return new Ad { FullAdText = "Try Location-Note app", ImageName = "TryLocationNote_L.png", Url = "com.g.LocationNote" };
         }
 
         /// <summary>

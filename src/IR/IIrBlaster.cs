@@ -1,7 +1,7 @@
 namespace IR
 {
     /// <summary>
-    /// Harware dependency interface for IR blaster
+    /// Hardware dependency interface for IR blaster
     /// </summary>
     public interface IIrBlaster
     {

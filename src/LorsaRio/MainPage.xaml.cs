@@ -1,6 +1,5 @@
 using System;
 using MarcTron.Plugin.Extra;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace LorsaRio
